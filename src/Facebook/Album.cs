@@ -1,0 +1,24 @@
+using System;
+using Portal;
+using Peru;
+
+namespace Portal.Facebook
+{
+	/// <summary>
+	/// Facebook view of a generic album; it holds the same native handle.
+	/// </summary>
+	public class Album: Portal.Album
+	{
+		/// <summary>
+		/// Takes ownership of the handle from the passed album, which stops owning it.
+		/// </summary>
+		public Album(Portal.Album album) : base (album.Instance)
+		{
+			album.OwnsInstance = false;
+		}
+		
+		public Album(IntPtr _instance) : base (_instance)
+		{
+		}
+	}
+}
