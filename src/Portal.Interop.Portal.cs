@@ -43,7 +43,7 @@ public class Portal: Peru.BaseObject
 	{
 		// Converts the user-data pointer given at registration back to the managed Portal that
 		// owns the callback.
-		Portal portal = (Portal) Marshal.GetTypedObjectForIUnknown(pUserData, typeof(Portal));
+		Portal portal = (Portal) Marshal.GetObjectForIUnknown(pUserData);
 		return portal.PORTAL_Callback(pData);
 	}
 

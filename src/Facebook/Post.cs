@@ -8,7 +8,7 @@ namespace Portal.Facebook
 	/// Adds the Facebook-specific fields on top of a generic post that shares the same native
 	/// handle.
 	/// </summary>
-	public class Post: Portal.Post
+	public class Post: global::Portal.Post
 	{
 		const string DllName = "portal.dll";
 		
@@ -48,7 +48,7 @@ namespace Portal.Facebook
 		/// Takes over the handle of an existing generic post and clears that post's ownership, so
 		/// only this wrapper releases the native object.
 		/// </summary>
-		public Post(Portal.Post post) : base (post.Instance)
+		public Post(global::Portal.Post post) : base (post.Instance)
 		{
 			post.OwnsInstance = false;
 		}
