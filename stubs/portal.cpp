@@ -23,6 +23,24 @@ char16_t* out(const std::string& s)
 	return (char16_t*) memcpy(malloc(size), u.c_str(), size);
 }
 
+bool readFile(const std::string& path, std::string& data, Operation* op, int type)
+{
+	std::ifstream file(path, std::ios::binary | std::ios::ate);
+	if (!file)
+		return false;
+	long long total = file.tellg();
+	file.seekg(0);
+	data.clear();
+	char chunk[4096];
+	while (file.read(chunk, sizeof chunk) || file.gcount() > 0)
+	{
+		data.append(chunk, file.gcount());
+		if (op && op->stopped(type, path, total, data.size()))
+			return false;
+	}
+	return true;
+}
+
 EXPORT void PORTAL_ReleaseString(char16_t* s) { free(s); }
 
 // Errors and language

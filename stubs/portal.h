@@ -29,6 +29,10 @@ std::string in(const char16_t* s);		// UTF-16 from the caller to UTF-8
 char16_t* out(const std::string& s);	// a fresh UTF-16 copy that PORTAL_ReleaseString frees
 int fail(int code);						// sets the last error; PORTAL_FALSE
 int ok();								// resets the last error; PORTAL_TRUE
+struct Operation;
+// Reads a whole file in chunks; with an operation, reports progress of the given type after each one.
+// False when the file can't be read or the callback stops the operation.
+bool readFile(const std::string& path, std::string& data, Operation* op = nullptr, int type = 0);
 
 struct Portal : PeruObject
 {
