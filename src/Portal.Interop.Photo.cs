@@ -19,6 +19,8 @@ public class Photo: Peru.BaseObject
 	protected static extern long	PORTAL_PhotoGetModifiedTime(IntPtr instance);
 	[DllImport(DllName, CallingConvention = CallingConvention.StdCall, ExactSpelling = true)]
 	protected static extern long	PORTAL_PhotoGetCreatedTime(IntPtr instance);
+	[DllImport(DllName, CallingConvention = CallingConvention.StdCall, ExactSpelling = true)]
+	protected static extern IntPtr	PORTAL_PhotoGetThumbnail(IntPtr instance);
 	
 	#endregion
 
@@ -58,5 +60,16 @@ public class Photo: Peru.BaseObject
 			return Peru.Utils.getDateTimeFromPeruTime(PORTAL_PhotoGetCreatedTime(this.Instance));
 		}
 	}	
+
+	/// <summary>
+	/// A new thumbnail wrapper on every read; it owns its handle.
+	/// </summary>
+	public Thumbnail Thumbnail
+	{
+		get
+		{
+			return new Thumbnail(PORTAL_PhotoGetThumbnail(this.Instance));
+		}
+	}
 }
 }

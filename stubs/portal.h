@@ -5,6 +5,7 @@
 #include <chrono>
 #include <map>
 #include <string>
+#include <vector>
 
 #define EXPORT extern "C"
 // Getters for the many exports that read one field; a null handle gives 0 or null.
@@ -33,6 +34,16 @@ struct Operation;
 // Reads a whole file in chunks; with an operation, reports progress of the given type after each one.
 // False when the file can't be read or the callback stops the operation.
 bool readFile(const std::string& path, std::string& data, Operation* op = nullptr, int type = 0);
+
+// A vector that holds one reference to each of its objects; take(i) gives the caller one more.
+template <class T> struct Refs : std::vector<T*>
+{
+	Refs() = default;
+	Refs(const Refs& other) : std::vector<T*>(other) { for (T* o : *this) peruRetain(o); }
+	Refs& operator=(const Refs&) = delete;
+	~Refs() { for (T* o : *this) peruRelease(o); }
+	T* take(int i) const { return i >= 0 && i < (int) this->size() ? (T*) peruRetain((*this)[i]) : nullptr; }
+};
 
 struct Portal : PeruObject
 {

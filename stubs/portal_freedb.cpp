@@ -25,12 +25,7 @@ struct QueryResult : PeruObject
 
 struct QueryResponse : PeruObject
 {
-	std::vector<QueryResult*> results;
-	~QueryResponse()
-	{
-		for (auto result : results)
-			peruRelease(result);
-	}
+	Refs<QueryResult> results;
 };
 
 struct ReadResponse : PeruObject
@@ -137,9 +132,7 @@ GET_VALUE(PORTAL_FreeDB_QueryResponse_getResultCount, QueryResponse, int, result
 
 EXPORT QueryResult* PORTAL_FreeDB_QueryResponse_getResult(QueryResponse* r, int index)
 {
-	if (!r || index < 0 || index >= (int) r->results.size())
-		return nullptr;
-	return (QueryResult*) peruRetain(r->results[index]);
+	return r ? r->results.take(index) : nullptr;
 }
 
 GET_STRING(PORTAL_FreeDB_QueryResult_getGenre, QueryResult, genre)

@@ -99,10 +99,10 @@ namespace PortalTests
 		{
 			using (var portal = PortalManager.CreatePortal (0))
 			{
-				int live = Stubs.PERU_GetObjectCount ();
+				int live = Stubs.PERU_GetReferenceCount ();
 				using (var fileSystem = portal.CreateFileSystem ())
 					Assert.Equal (portal.Instance, fileSystem.Instance);
-				Assert.Equal (live, Stubs.PERU_GetObjectCount ());
+				Assert.Equal (live, Stubs.PERU_GetReferenceCount ());
 				Assert.Equal ("FreeDB", portal.Name);
 			}
 		}

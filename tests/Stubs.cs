@@ -4,12 +4,12 @@ using System.Runtime.InteropServices;
 namespace PortalTests
 {
 	/// <summary>
-	/// The tests' view of the stand-ins in stubs/: their folder, and how many native objects are alive.
+	/// The tests' view of the stand-ins in stubs/: their folder, and how many native references are held.
 	/// </summary>
 	static class Stubs
 	{
 		[DllImport ("peru.dll")]
-		public static extern int PERU_GetObjectCount ();
+		public static extern int PERU_GetReferenceCount ();
 
 		public static string Path (string name)
 		{
