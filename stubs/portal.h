@@ -86,14 +86,14 @@ struct Operation
 	{
 		if (!portal->callback)
 			return false;
-		long long ms = std::chrono::duration_cast<std::chrono::milliseconds>(
+		long long us = std::chrono::duration_cast<std::chrono::microseconds>(
 			std::chrono::steady_clock::now() - start).count();
 		CallbackData data;
 		data.type = type;
 		data.message = message;
 		data.total = total;
 		data.current = current;
-		data.speed = current * 1000 / (ms > 0 ? ms : 1);
+		data.speed = current * 1000000 / (us > 0 ? us : 1);
 		return portal->callback(portal->userData, &data) == PORTAL_TRUE;
 	}
 };
