@@ -6,6 +6,7 @@
 #include <cstring>
 #include <fstream>
 #include <locale>
+#include <sstream>
 #include <sys/stat.h>
 
 #pragma GCC diagnostic ignored "-Wdeprecated-declarations"
@@ -39,6 +40,21 @@ bool readFile(const std::string& path, std::string& data, Operation* op, int typ
 			return false;
 	}
 	return true;
+}
+
+std::map<std::string, std::string> parseKeys(const std::string& text)
+{
+	std::map<std::string, std::string> keys;
+	std::istringstream lines(text);
+	for (std::string line; std::getline(lines, line);)
+	{
+		if (!line.empty() && line.back() == '\r')
+			line.pop_back();
+		size_t eq = line.find('=');
+		if (!line.empty() && line[0] != '#' && eq != std::string::npos)
+			keys[line.substr(0, eq)] += line.substr(eq + 1);
+	}
+	return keys;
 }
 
 EXPORT void PORTAL_ReleaseString(char16_t* s) { free(s); }
@@ -88,18 +104,10 @@ EXPORT int PORTAL_SetLanguagePath(const char16_t* path)
 // Loads dir/id.lng, whose CODE_NAME=message lines replace the English messages.
 EXPORT int PORTAL_SetLanguage(const char16_t* id)
 {
-	std::ifstream file(languagePath + "/" + in(id) + ".lng");
-	if (languagePath.empty() || !file)
+	std::string text;
+	if (languagePath.empty() || !readFile(languagePath + "/" + in(id) + ".lng", text))
 		return PORTAL_FALSE;
-	languageMessages.clear();
-	for (std::string line; std::getline(file, line);)
-	{
-		if (!line.empty() && line.back() == '\r')
-			line.pop_back();
-		size_t eq = line.find('=');
-		if (eq != std::string::npos)
-			languageMessages[line.substr(0, eq)] = line.substr(eq + 1);
-	}
+	languageMessages = parseKeys(text);
 	return PORTAL_TRUE;
 }
 

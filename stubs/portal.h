@@ -34,6 +34,9 @@ struct Operation;
 // Reads a whole file in chunks; with an operation, reports progress of the given type after each one.
 // False when the file can't be read or the callback stops the operation.
 bool readFile(const std::string& path, std::string& data, Operation* op = nullptr, int type = 0);
+// KEY=value lines, as in xmcd entries and language files: # starts a comment, and a key that repeats
+// continues its value.
+std::map<std::string, std::string> parseKeys(const std::string& text);
 
 // A vector that holds one reference to each of its objects; take(i) gives the caller one more.
 template <class T> struct Refs : std::vector<T*>

@@ -5,7 +5,6 @@
 #include <cstdio>
 #include <cstdlib>
 #include <dirent.h>
-#include <sstream>
 #include <vector>
 
 struct Track
@@ -55,22 +54,6 @@ static std::string discId(const std::vector<Track>& tracks)
 	return id;
 }
 
-// KEY=value lines; a key that repeats continues its value.
-static std::map<std::string, std::string> parseXmcd(const std::string& text)
-{
-	std::map<std::string, std::string> keys;
-	std::istringstream lines(text);
-	for (std::string line; std::getline(lines, line);)
-	{
-		if (!line.empty() && line.back() == '\r')
-			line.pop_back();
-		size_t eq = line.find('=');
-		if (!line.empty() && line[0] != '#' && eq != std::string::npos)
-			keys[line.substr(0, eq)] += line.substr(eq + 1);
-	}
-	return keys;
-}
-
 // "Artist / Title": false, and artist untouched, where the text names no artist.
 static bool splitTitle(const std::string& text, std::string& artist, std::string& title)
 {
@@ -96,7 +79,8 @@ EXPORT QueryResponse* PORTAL_FreeDB_query(Portal* p, Query* q)
 {
 	if (!p || !q)
 		return nullptr;
-	DIR* dir = opendir(freedbPath().c_str());
+	std::string root = freedbPath();
+	DIR* dir = opendir(root.c_str());
 	if (q->tracks.empty() || !dir)
 	{
 		if (dir)
@@ -113,9 +97,9 @@ EXPORT QueryResponse* PORTAL_FreeDB_query(Portal* p, Query* q)
 	auto response = new QueryResponse;
 	std::string id = discId(q->tracks), text;
 	for (auto& genre : genres)
-		if (readFile(freedbPath() + "/" + genre + "/" + id, text))
+		if (readFile(root + "/" + genre + "/" + id, text))
 		{
-			auto keys = parseXmcd(text);
+			auto keys = parseKeys(text);
 			auto result = new QueryResult;
 			result->genre = genre;
 			result->id = id;
@@ -158,7 +142,7 @@ EXPORT ReadResponse* PORTAL_FreeDB_read(Portal* p, const char16_t* id, const cha
 		fail(REQUEST_FAILED);
 		return nullptr;
 	}
-	auto keys = parseXmcd(text);
+	auto keys = parseKeys(text);
 	auto response = new ReadResponse;
 	std::string discArtist, album;
 	if (!splitTitle(keys["DTITLE"], discArtist, album))
