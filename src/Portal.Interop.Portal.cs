@@ -140,8 +140,7 @@ public class Portal: Peru.BaseObject
 
 	public Peru.FileSystem CreateFileSystem()
 	{
-		// The portal handle itself is passed to the file system wrapper.
-		return new Peru.FileSystem(this.Instance);		
+		return new Peru.FileSystem(PORTAL_PortalCreateFileSystem(this.Instance));		
 	}
 };
 }

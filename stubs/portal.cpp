@@ -180,6 +180,16 @@ EXPORT int PORTAL_PortalClearCache(Portal* p)
 	return PORTAL_TRUE;
 }
 
+// A file system over a portal: an object of its own that holds one reference to the portal.
+struct FileSystem : PeruObject
+{
+	Portal* portal;
+	explicit FileSystem(Portal* p) : portal((Portal*) peruRetain(p)) {}
+	~FileSystem() { peruRelease(portal); }
+};
+
+EXPORT FileSystem* PORTAL_PortalCreateFileSystem(Portal* p) { return p ? new FileSystem(p) : nullptr; }
+
 EXPORT int PORTAL_PortalSetCallback(Portal* p, PortalCallback callback, void* userData)
 {
 	if (!p)

@@ -95,13 +95,16 @@ namespace PortalTests
 		}
 
 		[Fact]
-		public void FileSystemBorrowsThePortalHandle ()
+		public void FileSystemIsANativeObjectOfItsOwn ()
 		{
 			using (var portal = PortalManager.CreatePortal (0))
 			{
 				int live = Stubs.PERU_GetReferenceCount ();
 				using (var fileSystem = portal.CreateFileSystem ())
-					Assert.Equal (portal.Instance, fileSystem.Instance);
+				{
+					Assert.NotEqual (IntPtr.Zero, fileSystem.Instance);
+					Assert.NotEqual (portal.Instance, fileSystem.Instance);
+				}
 				Assert.Equal (live, Stubs.PERU_GetReferenceCount ());
 				Assert.Equal ("FreeDB", portal.Name);
 			}
