@@ -80,11 +80,9 @@ EXPORT QueryResponse* PORTAL_FreeDB_query(Portal* p, Query* q)
 	if (!p || !q)
 		return nullptr;
 	std::string root = freedbPath();
-	DIR* dir = opendir(root.c_str());
-	if (q->tracks.empty() || !dir)
+	DIR* dir = q->tracks.empty() ? nullptr : opendir(root.c_str());
+	if (!dir)
 	{
-		if (dir)
-			closedir(dir);
 		fail(REQUEST_FAILED);
 		return nullptr;
 	}
