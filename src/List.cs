@@ -48,7 +48,7 @@ namespace Portal
 		/// </summary>
 		public IEnumerator GetEnumerator()
         {
-            return (IEnumerator) new AlbumEnumerator(this);
+            return new AlbumEnumerator(this);
         }
 		
 		public Album GetAlbum (int i)
@@ -103,7 +103,7 @@ namespace Portal
 
 			object System.Collections.IEnumerator.Current
 			{
-				get { return (object) list.GetAlbum (position); }
+				get { return list.GetAlbum (position); }
 			}
         }
 	}
