@@ -125,8 +125,7 @@ public class Portal: Peru.BaseObject
 	/// </summary>
 	public string GetParam(Types.Param name, string defaultValue)
 	{
-		IntPtr s = PORTAL_PortalGetParam(this.Instance, (int) name, defaultValue);
-		return  Utils.getStringFromIntPtr(s);
+		return Utils.getStringFromIntPtr(PORTAL_PortalGetParam(this.Instance, (int) name, defaultValue));
 	}
 
 	/// <summary>

@@ -30,8 +30,7 @@ public class FreeDB: Portal
 
 	public Query CreateQuery()
 	{		
-		IntPtr i = PORTAL_FreeDB_CreateQuery(instance);		
-		return new Query(i);
+		return new Query(PORTAL_FreeDB_CreateQuery(instance));
 	}
 
 	/// <summary>
