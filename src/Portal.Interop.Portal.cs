@@ -13,7 +13,7 @@ public class Portal: Peru.BaseObject
 	/// COM IUnknown pointer to this object; native code gets it as user data and it keeps the
 	/// object reachable until Dispose releases it.
 	/// </summary>
-	private IntPtr thisComFunctionPointer;	
+	private IntPtr thisComPointer;	
 
 	
 	[DllImport(DllName, CallingConvention = CallingConvention.StdCall, ExactSpelling = true)]
@@ -57,9 +57,9 @@ public class Portal: Peru.BaseObject
 	public Portal(IntPtr _Instance) : base(_Instance)	
 	{	
 		// Get unmanaged pointer to this object
-		thisComFunctionPointer = Marshal.GetIUnknownForObject(this);
+		thisComPointer = Marshal.GetIUnknownForObject(this);
 		// Set proxy-callback
-		PORTAL_PortalSetCallback( _Instance, m_PORTAL_Callback, thisComFunctionPointer);	
+		PORTAL_PortalSetCallback( _Instance, m_PORTAL_Callback, thisComPointer);	
 	}
 
 	/// <summary>
@@ -71,7 +71,7 @@ public class Portal: Peru.BaseObject
 		// Clear callback
 		PORTAL_PortalSetCallback(this.Instance, null, IntPtr.Zero);
 		// Сброс ссылок для сборщика мусора
-		Marshal.Release(thisComFunctionPointer);
+		Marshal.Release(thisComPointer);
 		base.Dispose();	
 	}
 

@@ -12,7 +12,7 @@ public class Query: Peru.BaseObject
 	/// EntryPoint keeps the native lowercase name while the managed method uses PascalCase.
 	/// </summary>
 	[DllImport(DllName, EntryPoint = "PORTAL_FreeDB_Query_addTrack", CallingConvention = CallingConvention.StdCall, ExactSpelling = true)]
-	protected static extern int	PORTAL_FreeDB_Query_AddTrack(IntPtr instance, long StartBlock, long LengthBlocks, long Pregab);	
+	protected static extern int	PORTAL_FreeDB_Query_AddTrack(IntPtr instance, long StartBlock, long LengthBlocks, long Pregap);	
 	
 	#endregion
 
