@@ -5,7 +5,7 @@ using Portal;
 namespace Example
 {
 	/// <summary>
-	/// Runs each job of the library once and prints what it gets: Example.exe PHOTO
+	/// Runs each feature of the library once and prints what it gets: Example.exe PHOTO
 	/// </summary>
 	class Program
 	{
