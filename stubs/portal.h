@@ -33,7 +33,7 @@ int ok();								// resets the last error; PORTAL_TRUE
 struct Operation;
 // Reads a whole file in chunks; with an operation, reports progress of the given type after each one.
 // False when the file can't be read or the callback stops the operation.
-bool readFile(const std::string& path, std::string& data, Operation* op = nullptr, int type = 0);
+bool readFile(const std::string& path, std::string& data, Operation* op = nullptr, int type = CALLBACK_STATUS);
 // KEY=value lines, as in xmcd entries and language files: # starts a comment, and a key that repeats
 // continues its value.
 std::map<std::string, std::string> parseKeys(const std::string& text);
